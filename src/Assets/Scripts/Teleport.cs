@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using Cinemachine;
+using UnityEngine;
+
+public class Teleport : MonoBehaviour
+{
+	public List<GameObject> generatedMaps = new List<GameObject>();
+	public List<GameObject> generatedCameras = new List<GameObject>();
+	public GameObject Level0;
+	public GameObject camera;
+
+	private int currentMap = -1;
+
+	private int currentCamera = 1;
+
+
+
+	public bool canTeleport = true;
+
+	private HingeJoint2D hingeJoint2D;
+
+
+	public void OnCollisionEnter2D(Collision2D col)
+	{
+		if(canTeleport)
+        {
+			if (col.transform.tag == "Exit")
+			{
+				currentMap++;
+				currentCamera = -1;
+
+				canTeleport = false;
+
+				TeleportTheObject(0);
+
+			}
+
+			if (col.transform.tag == "Entrance")
+			{
+				currentMap--;
+				currentCamera = 1;
+
+
+				TeleportTheObject(1);
+
+				canTeleport = true;
+			}
+		}
+
+		
+	}
+
+	public void TeleportTheObject(int i)
+	{
+
+		if (currentMap == -1 && i == 1)
+		{
+			generatedCameras[0].gameObject.SetActive(false);
+			camera.gameObject.SetActive(true);
+			transform.position = Level0.transform.GetChild(2).transform.position;
+		}
+
+		else {
+
+			GameObject currentObject = generatedMaps[currentMap].gameObject;
+
+			if (currentMap == 0)
+			{
+				generatedCameras[currentMap + 1].gameObject.SetActive(false);
+				camera.gameObject.SetActive(false);
+				generatedCameras[currentMap].gameObject.SetActive(true);
+
+			}
+			else
+			{
+
+				generatedCameras[currentMap + currentCamera].gameObject.SetActive(false);
+
+				generatedCameras[currentMap].gameObject.SetActive(true);
+
+				generatedCameras[currentMap].gameObject.GetComponent<CinemachineVirtualCamera>().Follow = transform;
+			}
+
+			transform.position = currentObject.transform.transform.GetChild(i).transform.position;
+			if (currentObject.GetComponent<RandomObstacleGeneration>().enemiesInMap <= 0)
+			{
+				canTeleport = true;
+			}
+			else
+			{
+
+				hingeJoint2D = currentObject.transform.GetChild(3).GetComponent<HingeJoint2D>();
+				var localMotor = hingeJoint2D.motor;
+				localMotor.motorSpeed = -300f;
+				hingeJoint2D.motor = localMotor;
+
+				hingeJoint2D = currentObject.transform.GetChild(4).GetComponent<HingeJoint2D>();
+				hingeJoint2D.motor = localMotor;
+
+			}
+
+		}
+	}
+
+	public void ExitAproval()
+	{  
+		canTeleport = true;
+		var currentObject = generatedMaps[currentMap].gameObject;
+		hingeJoint2D = currentObject.transform.GetChild(3).GetComponent<HingeJoint2D>();
+		var localMotor = hingeJoint2D.motor;
+		localMotor.motorSpeed = 180f;
+		hingeJoint2D.motor = localMotor;
+
+		hingeJoint2D = currentObject.transform.GetChild(4).GetComponent<HingeJoint2D>();
+		hingeJoint2D.motor = localMotor;
+
+	}
+
+	public void BossExitAproval()
+	{
+		canTeleport = true;
+		var currentObject = generatedMaps[currentMap].gameObject;
+		hingeJoint2D = currentObject.transform.GetChild(2).GetComponent<HingeJoint2D>();
+		var localMotor = hingeJoint2D.motor;
+		localMotor.motorSpeed = 180f;
+		hingeJoint2D.motor = localMotor;
+
+		hingeJoint2D = currentObject.transform.GetChild(3).GetComponent<HingeJoint2D>();
+		hingeJoint2D.motor = localMotor;
+	}
+}
