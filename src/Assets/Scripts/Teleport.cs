@@ -120,12 +120,12 @@ public class Teleport : MonoBehaviour
 	{
 		canTeleport = true;
 		var currentObject = generatedMaps[currentMap].gameObject;
-		hingeJoint2D = currentObject.transform.GetChild(2).GetComponent<HingeJoint2D>();
+		hingeJoint2D = currentObject.transform.GetChild(3).GetComponent<HingeJoint2D>();
 		var localMotor = hingeJoint2D.motor;
 		localMotor.motorSpeed = 180f;
 		hingeJoint2D.motor = localMotor;
 
-		hingeJoint2D = currentObject.transform.GetChild(3).GetComponent<HingeJoint2D>();
+		hingeJoint2D = currentObject.transform.GetChild(4).GetComponent<HingeJoint2D>();
 		hingeJoint2D.motor = localMotor;
 	}
 }
