@@ -52,7 +52,7 @@ public static class Program
     {
         float f => f.ToString("0.###"),
         Color c => "alpha " + c.a.ToString("0.##"),
-        JointMotor2D m => "motor " + m.motorSpeed,
+        JointMotor2D m => m.motorSpeed.ToString(),
         string or bool or int or Enum or Vector2 or Vector3 => value.ToString(),
         _ => null,
     };

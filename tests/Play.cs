@@ -37,6 +37,9 @@ public abstract class Play
 
     protected static GameObject[] All(string name) => Engine.Scene.Where(o => o.name == name && o.Live).ToArray();
 
+    //a scene object, shown or hidden
+    protected static GameObject Any(string name) => Engine.Scene.First(o => o.name == name);
+
     protected static GameObject Player => GameObject.Find("Player");
 
     protected static GameObject Room(int index) => Player.GetComponent<Teleport>().generatedMaps[index];
@@ -54,10 +57,10 @@ public abstract class Play
         Wait(.02f);
     }
 
-    //kills the room's enemies as the player's bullets would
-    protected static void Clear(GameObject room)
+    //kills the room's enemies (the stationary one too, or not) as the player's bullets would
+    protected static void Clear(GameObject room, bool stationaryToo = true)
     {
-        foreach (EnemyAi enemy in Enemies(room))
+        foreach (EnemyAi enemy in Enemies(room).Where(e => stationaryToo || e.speed > 0))
             enemy.TakeDamage(20, false);
         Wait(.02f);
     }
