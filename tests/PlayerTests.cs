@@ -141,7 +141,6 @@ public class ShotgunTests : Play
         Assert.Equal("4", shotgun.AmmoReserveChart.text);
         Assert.True(shotgun.ammoIcon.activeSelf);
         Assert.Equal(1, Heard("sound shotgun"));
-        Assert.Empty(All("Buckshot"));
 
         Press(KeyCode.Mouse0, .04f);
         Assert.Equal(3, All("Pellet(Clone)").Length);

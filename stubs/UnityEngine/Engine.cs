@@ -171,7 +171,7 @@ namespace UnityEngine
                 Guard(() => method.Invoke(b, method.GetParameters().Length == 0 ? null : new[] { arg }));
         }
 
-        internal static void Run(MonoBehaviour owner, IEnumerator steps) => Step(new Routine { owner = owner, steps = steps });
+        internal static void StartRoutine(MonoBehaviour owner, IEnumerator steps) => Step(new Routine { owner = owner, steps = steps });
 
         //a coroutine runs to its next yield: a WaitForSeconds counts scaled time, anything else waits a frame
         static void Step(Routine r)

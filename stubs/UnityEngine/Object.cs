@@ -88,7 +88,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => StartCoroutine(Later(methodName, time));
 
-        public void StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 
         IEnumerator Later(string methodName, float time)
         {
