@@ -39,7 +39,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
 
         internal bool InScene => transform.parent is null ? !prefab : transform.parent.gameObject.InScene;

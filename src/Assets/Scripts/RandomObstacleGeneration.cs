@@ -47,7 +47,7 @@ public class RandomObstacleGeneration : MonoBehaviour
 
 
 
-                Instantiate(obstaclePrefab, new Vector3(spawnPoint.position.x + offSetX, spawnPoint.position.y + offSetY, -1), spawnPoint.transform.rotation);
+                Instantiate(obstaclePrefab, new Vector3(spawnPoint.position.x + offSetX, spawnPoint.position.y + offSetY, -1), spawnPoint.rotation);
                 
 
             }
@@ -69,7 +69,7 @@ public class RandomObstacleGeneration : MonoBehaviour
 
                 if (Physics2D.OverlapCircle(new Vector3(spawnPoint.position.x + offSetX, spawnPoint.position.y + offSetY, -1), 0.5f, contactFilter, results) == 0)
                 {
-                    GameObject spawnedEnemy = Instantiate(enemyPrefab, new Vector3(spawnPoint.position.x + offSetX, spawnPoint.position.y + offSetY, -1), spawnPoint.transform.rotation);
+                    GameObject spawnedEnemy = Instantiate(enemyPrefab, new Vector3(spawnPoint.position.x + offSetX, spawnPoint.position.y + offSetY, -1), spawnPoint.rotation);
                     spawnedEnemy.GetComponent<EnemyAi>().myMap = gameObject;
                     enemiesRand--;
                 }
@@ -81,7 +81,7 @@ public class RandomObstacleGeneration : MonoBehaviour
         if (isShotgunLevel)
         {
             enemiesInMap++;
-            GameObject shotgunEnemy = Instantiate(enemyPrefab, gameObject.transform.GetChild(9).transform.position, spawnPoint.transform.rotation);
+            GameObject shotgunEnemy = Instantiate(enemyPrefab, transform.GetChild(9).position, spawnPoint.rotation);
             shotgunEnemy.GetComponent<EnemyAi>().myMap = gameObject;
             shotgunEnemy.GetComponent<EnemyAi>().speed = 0;
             shotgunEnemy.GetComponent<EnemyAi>().closeRange = 0;
@@ -92,7 +92,7 @@ public class RandomObstacleGeneration : MonoBehaviour
     public void SpawnItem()
     {
 
-        while (1 > 0)
+        while (true)
         {
             float offSetX = Random.Range(-8f, 8f);
             float offSetY = Random.Range(-2.5f, 2.5f);

@@ -55,33 +55,33 @@ public class Teleport : MonoBehaviour
 
 		if (currentMap == -1 && i == 1)
 		{
-			generatedCameras[0].gameObject.SetActive(false);
-			camera.gameObject.SetActive(true);
-			transform.position = Level0.transform.GetChild(2).transform.position;
+			generatedCameras[0].SetActive(false);
+			camera.SetActive(true);
+			transform.position = Level0.transform.GetChild(2).position;
 		}
 
 		else {
 
-			GameObject currentObject = generatedMaps[currentMap].gameObject;
+			GameObject currentObject = generatedMaps[currentMap];
 
 			if (currentMap == 0)
 			{
-				generatedCameras[currentMap + 1].gameObject.SetActive(false);
-				camera.gameObject.SetActive(false);
-				generatedCameras[currentMap].gameObject.SetActive(true);
+				generatedCameras[currentMap + 1].SetActive(false);
+				camera.SetActive(false);
+				generatedCameras[currentMap].SetActive(true);
 
 			}
 			else
 			{
 
-				generatedCameras[currentMap + currentCamera].gameObject.SetActive(false);
+				generatedCameras[currentMap + currentCamera].SetActive(false);
 
-				generatedCameras[currentMap].gameObject.SetActive(true);
+				generatedCameras[currentMap].SetActive(true);
 
-				generatedCameras[currentMap].gameObject.GetComponent<CinemachineVirtualCamera>().Follow = transform;
+				generatedCameras[currentMap].GetComponent<CinemachineVirtualCamera>().Follow = transform;
 			}
 
-			transform.position = currentObject.transform.transform.GetChild(i).transform.position;
+			transform.position = currentObject.transform.GetChild(i).position;
 			if (currentObject.GetComponent<RandomObstacleGeneration>().enemiesInMap <= 0)
 			{
 				canTeleport = true;
@@ -105,7 +105,7 @@ public class Teleport : MonoBehaviour
 	public void ExitAproval()
 	{  
 		canTeleport = true;
-		var currentObject = generatedMaps[currentMap].gameObject;
+		var currentObject = generatedMaps[currentMap];
 		hingeJoint2D = currentObject.transform.GetChild(3).GetComponent<HingeJoint2D>();
 		var localMotor = hingeJoint2D.motor;
 		localMotor.motorSpeed = 180f;
@@ -119,7 +119,7 @@ public class Teleport : MonoBehaviour
 	public void BossExitAproval()
 	{
 		canTeleport = true;
-		var currentObject = generatedMaps[currentMap].gameObject;
+		var currentObject = generatedMaps[currentMap];
 		hingeJoint2D = currentObject.transform.GetChild(3).GetComponent<HingeJoint2D>();
 		var localMotor = hingeJoint2D.motor;
 		localMotor.motorSpeed = 180f;

@@ -26,24 +26,24 @@ public class BulletController : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D col)
     {
         //destroy on wall contact, only if not pellet
-        if (col.gameObject.transform.tag == "Wall" && !isPellet)
+        if (col.gameObject.tag == "Wall" && !isPellet)
         {
             Kill();
         } 
         //destroy player if contact
-        if(col.gameObject.transform.tag == "Player" && !isPlayers)
+        if(col.gameObject.tag == "Player" && !isPlayers)
         {
             col.gameObject.GetComponent<PlayerMovement>().TakeDamage(damage);
             Kill();
         }
         //damage enemy if contact
-        if (col.gameObject.transform.tag == "Enemy" && isPlayers)
+        if (col.gameObject.tag == "Enemy" && isPlayers)
         {
             col.gameObject.GetComponent<EnemyAi>().TakeDamage(damage,isPellet); 
             Kill();
         }
         //destroy boss if contact
-        if(col.gameObject.transform.tag == "Boss" && isPlayers)
+        if(col.gameObject.tag == "Boss" && isPlayers)
         {
             col.gameObject.GetComponent<Boss>().TakeDamage(damage);
             Kill();
