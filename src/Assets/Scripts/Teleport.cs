@@ -50,10 +50,10 @@ public class Teleport : MonoBehaviour
 		
 	}
 
-	public void TeleportTheObject(int i)
+	public void TeleportTheObject(int landingIndex)
 	{
 
-		if (currentMap == -1 && i == 1)
+		if (currentMap == -1 && landingIndex == 1)
 		{
 			generatedCameras[0].SetActive(false);
 			camera.SetActive(true);
@@ -81,7 +81,7 @@ public class Teleport : MonoBehaviour
 				generatedCameras[currentMap].GetComponent<CinemachineVirtualCamera>().Follow = transform;
 			}
 
-			transform.position = currentObject.transform.GetChild(i).position;
+			transform.position = currentObject.transform.GetChild(landingIndex).position;
 			if (currentObject.GetComponent<RandomObstacleGeneration>().enemiesInMap <= 0)
 			{
 				canTeleport = true;

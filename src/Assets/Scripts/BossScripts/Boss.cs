@@ -30,7 +30,7 @@ public class Boss : MonoBehaviour
 
     public bool canLive = false;
 
-    private int random = 0;
+    private int attackType = 0;
 
     public Rigidbody2D rb2D;
 
@@ -51,7 +51,7 @@ public class Boss : MonoBehaviour
         if(canLive)
         {
             canLive = false;
-            switch (random)
+            switch (attackType)
             {
                 case 0:
                     StartCoroutine(SpinningSalvo());
@@ -63,7 +63,7 @@ public class Boss : MonoBehaviour
 
         }
 
-        switch (random)
+        switch (attackType)
         {
             case 0:
                 transform.Rotate(0f, 0f, 14f * Time.deltaTime * rotationSpeed);
@@ -130,7 +130,7 @@ public class Boss : MonoBehaviour
     //change our boss attack
     void ChangeAttackType()
     {
-        random = Random.Range(0,2);
+        attackType = Random.Range(0,2);
     }
 
 

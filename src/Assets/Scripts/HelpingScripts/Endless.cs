@@ -12,8 +12,8 @@ public class Endless : MonoBehaviour
     //for refernce
     public GameObject player;
 
-    //and for the x offset (same as fixed y increment)
-    int x = 0;
+    //and for the y offset (same as fixed y increment)
+    int y = 0;
 
 
     //lists of selected map types nad virtual camera
@@ -69,12 +69,12 @@ public class Endless : MonoBehaviour
                 virtualCamerasArray.Add(spawnedCamera);
             }
 
-            //update x
-            x = i;
+            //update y
+            y = i;
         }
 
-        x = x + 60;
-        GameObject boss = Instantiate(bossMap1, new Vector3(0, x, 2), Quaternion.identity);
+        y = y + 60;
+        GameObject boss = Instantiate(bossMap1, new Vector3(0, y, 2), Quaternion.identity);
         mapsArray.Add(boss);
         virtualCamerasArray.Add(boss.transform.GetChild(2).gameObject);
 
